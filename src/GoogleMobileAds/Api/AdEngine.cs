@@ -77,3 +77,57 @@ namespace GoogleMobileAds.Common
         void RecordImpression();
     }
 }
+
+/// <summary>
+/// The game's ads: an interstitial between scenes and a rewarded video for a warrant clue.
+/// </summary>
+public static class AdEngine
+{
+    const string APP_ID = "YOUR_ADMOB_APP_ID";
+    const string INTERSTITIAL_ID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+    const string VIDEO_ID = "YOUR_REWARDED_VIDEO_AD_UNIT_ID";
+
+    public static InterstitialAd interstitialAd;
+    public static RewardBasedVideoAd videoAd;
+
+    public static void Initialize()
+    {
+        MobileAds.Initialize(APP_ID);
+        LoadInterstitialAd();
+    }
+
+    public static void LoadInterstitialAd()
+    {
+        interstitialAd = new InterstitialAd(INTERSTITIAL_ID);
+        interstitialAd.LoadAd(new AdRequest.Builder().Build());
+    }
+
+    /// <summary>
+    /// Shows the interstitial if one is loaded; reload asks for the next one at once.
+    /// </summary>
+    public static void ShowInterstitialAd(bool reload)
+    {
+        if (interstitialAd != null && interstitialAd.IsLoaded())
+        {
+            interstitialAd.Show();
+        }
+        if (reload)
+        {
+            LoadInterstitialAd();
+        }
+    }
+
+    public static void LoadVideoAd()
+    {
+        videoAd = RewardBasedVideoAd.Instance;
+        videoAd.LoadAd(new AdRequest.Builder().Build(), VIDEO_ID);
+    }
+
+    public static void ShowVideoAd()
+    {
+        if (videoAd != null && videoAd.IsLoaded())
+        {
+            videoAd.Show();
+        }
+    }
+}

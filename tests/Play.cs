@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from an empty scene, a fresh clock and empty PlayerPrefs.</summary>
+public abstract class Play
+{
+    protected Play()
+    {
+        SceneTable.Register();
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        Language.SetLanguage("English");
+    }
+
+    /// <summary>Loads the scene through the scene table and runs its Start.</summary>
+    protected static T Load<T>(string scene) where T : MonoBehaviour
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+        Engine.Frame();
+        return GameObject.Find(scene).GetComponent<T>();
+    }
+
+    protected static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    protected static void Select(string name) => UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find(name));
+
+    protected static string Scene => SceneManager.GetActiveScene().name;
+
+    /// <summary>The server stand-in's case, as Connection starts it.</summary>
+    protected static Core.mision NewCase(bool tutorialDone = true)
+    {
+        if (tutorialDone)
+            PlayerPrefs.SetInt("tutorial_done", 1);
+        Core.mision_retrieved = JsonUtility.FromJson<Core.mision>(GameServer.DefaultCase);
+        Core.RestartGameValues();
+        Core.final_date = Core.start_date.AddHours(Core.time_left);
+        Core.current_scenario = Core.mision_retrieved.scenarios[0].scenario;
+        Core.minTravelTime = 2;
+        Core.timeSpent = 0;
+        Core.warrantOptionsUsed = 0;
+        Fax.mision_finished = string.Empty;
+        return Core.mision_retrieved;
+    }
+}
