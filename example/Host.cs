@@ -109,16 +109,18 @@ public static class Host
         int space = rest.LastIndexOf(' ');
         if (target == null && space > 0)
         {
-            target = Find(rest.Substring(0, space));
             method = rest.Substring(space + 1);
+            if (ScriptWith(method, null).script == null)
+                return "nothing named " + rest;
+            // The scene holds the objects its scripts look up, so a button that a script only
+            // reads through the selection is made on its first click.
+            target = Find(rest.Substring(0, space)) ?? GameObject.Find(rest.Substring(0, space));
         }
         if (target == null)
             return "nothing named " + rest;
         var button = Engine.Components(target).OfType<Button>().FirstOrDefault();
         if (method == null && button == null)
             return rest + " is no button";
-        if (method != null && ScriptWith(method, null).script == null)
-            return "no script here has " + method;
         EventSystem.current.SetSelectedGameObject(target);
         if (method == null)
             button.onClick.Invoke();
