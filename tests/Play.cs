@@ -33,6 +33,11 @@ public abstract class Play
 
     protected static string Scene => SceneManager.GetActiveScene().name;
 
+    static string server;
+
+    /// <summary>The server stand-in, started once on a free loopback port.</summary>
+    protected static string Server => server ??= "http://127.0.0.1:" + new GameServer(GameServer.DefaultCase).Start(0);
+
     /// <summary>The server stand-in's case, as Connection starts it.</summary>
     protected static Core.mision NewCase(bool tutorialDone = true)
     {
