@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts from an empty scene, a fresh clock and empty PlayerPrefs.</summary>
+/// <summary>Each test starts from an empty scene, a fresh clock, empty PlayerPrefs and no finished case.</summary>
 public abstract class Play
 {
     protected Play()
@@ -16,6 +16,8 @@ public abstract class Play
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Language.SetLanguage("English");
+        Fax.mision_finished = string.Empty;
+        Fax.victory = false;
     }
 
     /// <summary>Loads the scene through the scene table and runs its Start.</summary>
@@ -28,6 +30,19 @@ public abstract class Play
     }
 
     protected static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    protected static bool Interactable(string name) => GameObject.Find(name).GetComponent<Button>().interactable;
+
+    protected static bool[] GameButtons => new[] { "btn_1", "btn_2", "btn_3", "btn_4" }.Select(Interactable).ToArray();
+
+    /// <summary>Clicks a place in the search scene, as its button does.</summary>
+    protected static void SearchAt(string button)
+    {
+        var search = Load<Search>("search");
+        Select(button);
+        search.GetClue();
+        Engine.RunUntilIdle();
+    }
 
     protected static void Select(string name) => UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(GameObject.Find(name));
 
@@ -50,7 +65,6 @@ public abstract class Play
         Core.minTravelTime = 2;
         Core.timeSpent = 0;
         Core.warrantOptionsUsed = 0;
-        Fax.mision_finished = string.Empty;
         return Core.mision_retrieved;
     }
 }
