@@ -70,6 +70,7 @@ public static class Host
                 if (rest != "escape")
                     return "no key named " + rest;
                 Engine.PressKey(KeyCode.Escape);
+                Engine.Frame();
                 return null;
             case "wait":
                 if (!double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
