@@ -65,7 +65,7 @@ namespace UnityEngine
         /// <summary>True while anything waits: a Start, a coroutine, an Invoke, an ad event or a scene load.</summary>
         public static bool Busy =>
             coroutines.Count > 0 || invokes.Count > 0 || later.Count > 0 || sceneToLoad != null || destroying.Count > 0 ||
-            behaviours.Any(b => !b.started && b.gameObject.activeInHierarchy);
+            behaviours.Any(b => !b.started && Live(b));
 
         public static void PressKey(KeyCode key) => pressed.Add(key);
 
