@@ -36,11 +36,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public static class Time
-    {
-        public static float time => (float)Engine.now;
-    }
-
     /// <summary>The frame loop that the host and the tests drive.</summary>
     public static class Engine
     {

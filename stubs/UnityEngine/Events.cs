@@ -43,8 +43,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) => this.data = data;
 
         public string name => data.name;
-
-        public GameObject[] GetRootGameObjects() => data.roots.ToArray();
     }
 
     public static class SceneManager

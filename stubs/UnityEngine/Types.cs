@@ -56,7 +56,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape
     }
 
@@ -107,9 +106,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
+        static readonly System.Random random = new System.Random();
 
         /// <summary>min included, max excluded; min when the range is empty.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
