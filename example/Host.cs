@@ -93,10 +93,11 @@ public static class Host
         var value = words.Length > 1 ? words[1] : string.Empty;
         var field = target == null ? null : Engine.Components(target).OfType<InputField>().FirstOrDefault();
         var dropdown = target == null ? null : Engine.Components(target).OfType<Dropdown>().FirstOrDefault();
+        int option = dropdown == null ? -1 : dropdown.options.FindIndex(o => o.text == value);
         if (field != null)
             field.text = value;
-        else if (dropdown != null && dropdown.options.Any(o => o.text == value))
-            dropdown.value = dropdown.options.FindIndex(o => o.text == value);
+        else if (option >= 0)
+            dropdown.value = option;
         else
             return "no input field or option named " + rest;
         return null;
@@ -123,9 +124,10 @@ public static class Host
         if (method == null && button == null)
             return rest + " is no button";
         EventSystem.current.SetSelectedGameObject(target);
-        if (method == null)
-            button.onClick.Invoke();
-        return method == null ? null : Call(method, null);
+        if (method != null)
+            return Call(method, null);
+        button.onClick.Invoke();
+        return null;
     }
 
     /// <summary>The object of that name, else the active button labelled so.</summary>

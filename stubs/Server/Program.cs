@@ -52,8 +52,6 @@ public class GameServer
         return port;
     }
 
-    public void Stop() => listener.Close();
-
     void Serve()
     {
         while (listener.IsListening)

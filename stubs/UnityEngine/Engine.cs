@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public const double FrameSeconds = 0.02;
         public static bool QuitRequested { get; internal set; }
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         internal static double now;
         internal static SceneData scene = new SceneData(string.Empty);
@@ -97,7 +96,6 @@ namespace UnityEngine
             destroying.Clear();
             pressed.Clear();
             keysDown.Clear();
-            Errors.Clear();
             sceneToLoad = null;
             QuitRequested = false;
             now = 0;
@@ -231,7 +229,6 @@ namespace UnityEngine
             catch (Exception e)
             {
                 var error = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                Errors.Add(error);
                 Debug.LogError(error);
             }
         }
