@@ -45,7 +45,8 @@ public static class Host
                 continue;
             }
             Engine.RunUntilIdle(SettleSeconds);
-            Print(output);
+            if (!Engine.QuitRequested)
+                Print(output);
         }
     }
 

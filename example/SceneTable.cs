@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// The scenes the scripts load, each with its script and the values set on it in the scene.
@@ -43,6 +44,14 @@ public static class SceneTable
         if (script is Score score)
             score.nextScene = "fax";
         if (script is SendClues sendClues)
+        {
             sendClues.MainMenuScene = "main_menu";
+            sendClues.ClueTextInputField = GameObject.Find("input_clue").GetComponent<InputField>();
+        }
+        if (script is Options options)
+        {
+            options.easterEgg.sprite = Resources.Load<Sprite>("easter_egg");
+            options.easterEgg.gameObject.SetActive(false);
+        }
     }
 }

@@ -71,9 +71,9 @@ public class MenuTests : Play
     public void TheEasterEggShowsOnlyInChinese()
     {
         var options = Load<Options>("options");
-        options.ChangeLanguage();
         options.ShowEasterEgg();
         Assert.False(options.easterEgg.gameObject.activeSelf);
+        options.ChangeLanguage();
         options.ChangeLanguage();
         options.ChangeLanguage();
         options.ShowEasterEgg();

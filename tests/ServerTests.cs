@@ -62,6 +62,8 @@ public class ServerTests : Play
         send.SendClue();
         Engine.RunUntilIdle();
         Assert.Equal("CLUE SENT. THANK YOU!", send.ResultText.text);
+        send.DoneButton();
+        Assert.Equal(string.Empty, GameObject.Find("input_clue").GetComponent<InputField>().text);
 
         send.SwitchMode();
         Engine.RunUntilIdle();

@@ -164,6 +164,15 @@ namespace UnityEngine
                     field.SetValue(behaviour, new GameObject(field.Name));
                 else if (field.FieldType == typeof(AudioClip))
                     field.SetValue(behaviour, new AudioClip { name = field.Name });
+                else if (typeof(MonoBehaviour).IsAssignableFrom(field.FieldType))
+                {
+                    // A script field holds a prefab: an object outside the scene, whose script doesn't run.
+                    var prefab = new GameObject(field.Name);
+                    scene.roots.Remove(prefab);
+                    var script = (MonoBehaviour)prefab.AddComponent(field.FieldType);
+                    behaviours.Remove(script);
+                    field.SetValue(behaviour, script);
+                }
                 else if (typeof(Component).IsAssignableFrom(field.FieldType))
                 {
                     var holder = new GameObject(field.Name);
