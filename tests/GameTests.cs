@@ -179,6 +179,7 @@ public class GameTests : Play
         Load<MissionData>("mission_data").ButtonQuit();
         var box = GameObject.Find("messageBox(Clone)").GetComponent<MessageBox>();
         Assert.Equal("ABANDON CASE", box.transform.Find("txt_title").GetComponent<Text>().text);
+        Assert.Equal("Do you want to abandon this case?", box.transform.Find("txt_message").GetComponent<Text>().text);
         box.ButtonYes();
         Engine.Frame();
         Assert.Equal("main_menu", Scene);
