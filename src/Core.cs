@@ -105,8 +105,8 @@ public class Core : MonoBehaviour
     public static string selected_clue = string.Empty;
     public static string clue_witness = string.Empty;
     /// <summary>
-    /// Starting value for the minimum route time that PerformSceneChanges builds on. It is not
-    /// reset between games.
+    /// Starting value for the minimum route time that PerformSceneChanges builds on. Every way out
+    /// of a case (score, defeat, abandon) sets it back to 2.
     /// </summary>
     public static int minTravelTime = 2;
     public static int calculate_travel_time;
@@ -562,6 +562,7 @@ public class Core : MonoBehaviour
         game_started = false;
         suspect_here_advise = false;
         start_date = RandomDay();
+        final_date = start_date.AddHours(time_left);
         calculate_travel_time = 0;
         selected_clue = string.Empty;
         order_for = string.Empty;

@@ -76,6 +76,9 @@ public class MissionData : MonoBehaviour {
 	/// </summary>
 	private void QuitMessageBoxActionYes(){
 		Core.RestartGameValues ();
+		Core.timeSpent = 0;
+		Core.warrantOptionsUsed = 0;
+		Core.minTravelTime = 2;
 		SceneManager.LoadScene ("main_menu");
 	}
 

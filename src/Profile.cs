@@ -41,9 +41,8 @@ public class Profile : MonoBehaviour {
 		// The check guards against dividing by zero when there are no cases, leaving the average
 		// at 0.
 		if (totalCases > 0) {
-			// This is integer division done before the cast, so the fraction is dropped: 10 hours
-			// over 4 cases gives 2, not 2.5.
-			decimal resultado = (decimal) (totalTime / totalCases);
+			// Divided as decimals, then rounded to whole hours: 11 hours over 4 cases gives 3.
+			decimal resultado = (decimal) totalTime / totalCases;
 			averageTime = System.Convert.ToInt32(resultado);
 		}
 

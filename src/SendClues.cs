@@ -71,7 +71,7 @@ public class SendClues : MonoBehaviour
     Clue clue;
     VoteClueResult voteClueResult;
 
-    Dictionary<string, int> countriesDic;
+    Dictionary<string, int> countriesDic = new Dictionary<string, int>();
     Dropdown dropCountry, dropLanguage;
 
     InputField inputClue;
@@ -309,6 +309,9 @@ public class SendClues : MonoBehaviour
         {
             www = new WWW(urlSecondary, parameters);
             yield return www;
+
+            if (www.error != null)
+                yield break;
         }
 
         countriesList = JsonUtility.FromJson<Countries>(www.text);
@@ -347,6 +350,13 @@ public class SendClues : MonoBehaviour
         {
             www = new WWW(urlSecondary, parameters);
             yield return www;
+
+            if (www.error != null)
+            {
+                ClueToVoteText.text = Language.GetString("connection_failed");
+                EnableVoteButtons(false);
+                yield break;
+            }
         }
 
         Debug.Log(www.text);
@@ -399,11 +409,12 @@ public class SendClues : MonoBehaviour
             }
         }
 
-        voteClueResult = JsonUtility.FromJson<VoteClueResult>(www.text);
+        if (showClueVoted)
+            voteClueResult = JsonUtility.FromJson<VoteClueResult>(www.text);
 
         // When the server reports that the user has no name, the returned user id is stored and
         // sent with later requests.
-        if (!voteClueResult.has_name)
+        if (showClueVoted && !voteClueResult.has_name)
         {
             PlayerPrefs.SetString("userAssigned", voteClueResult.user);
         }

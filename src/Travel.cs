@@ -49,8 +49,8 @@ public class Travel : MonoBehaviour
         if (current_scenario.last_one == true)
             num_btns_available = 0;
 
-        // The way back adds a button only if it is not already among the travel entries, and never
-        // beyond the four buttons.
+        // The way back adds a button only if it is not already among the travel entries shown (the
+        // last scenario shows none), and never beyond the four buttons.
         if (current_scenario.previous_country != string.Empty && num_btns_available < btns.Count)
         {
             bool is_in_places = true;
@@ -65,7 +65,7 @@ public class Travel : MonoBehaviour
 
             // Example: two travel entries and a previous country not among them gives 3 buttons,
             // so btn_4 is hidden.
-            if (is_in_places == true)
+            if (is_in_places == true || current_scenario.last_one == true)
                 num_btns_available++;
         }
 
@@ -103,7 +103,7 @@ public class Travel : MonoBehaviour
                 // stop once no button is left.
                 if (btns.Count > 0 && travel_item != current_scenario.previous_country)
                 {
-                    Button btn_random = btns[UnityEngine.Random.Range(0, btns.Count - 1)];
+                    Button btn_random = btns[UnityEngine.Random.Range(0, btns.Count)];
                     btn_random.GetComponentInChildren<Text>().text = travel_item;
                     btns.Remove(btn_random);
                 }

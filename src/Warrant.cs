@@ -284,6 +284,7 @@ public class Warrant : MonoBehaviour
     {
         ApplyReward();
         SetButtonRewardRegular();
+        BlockButtonsForRewardedClues();
         DestroyVideoAd();
     }
 

@@ -67,6 +67,8 @@ public class EndingTests : Play
         Assert.Equal(EndGame.scene_status.time_out, EndGame.current_scene_status);
         Assert.Equal(Language.GetString("endgame_no_time"), Text("txt_message"));
         Assert.Equal(Core.final_date.AddHours(1).ToString("HH:mm"), Text("txt_time"));
+        Engine.RunUntilIdle();
+        Assert.Equal(Core.start_date.AddHours(Core.time_left), Core.final_date);
     }
 
     [Fact]

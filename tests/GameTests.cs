@@ -116,6 +116,13 @@ public class GameTests : Play
         Assert.Equal("Spain", Text("btn_1"));
         Assert.True(GameObject.Find("image_travel_back").GetComponent<Image>().enabled);
         Assert.Equal(new[] { "Denmark", "Japan", "Kenya" }, new[] { "btn_2", "btn_3", "btn_4" }.Select(Text).OrderBy(t => t));
+
+        var last = Core.current_scenario = NewCase().scenarios[4].scenario;
+        last.previous_country = "Mexico";
+        last.travel = new[] { "Mexico" };
+        Load<Travel>("travel");
+        Assert.Equal("Mexico", Text("btn_1"));
+        Assert.False(GameObject.Find("btn_2").activeSelf);
     }
 
     [Fact]
@@ -186,5 +193,6 @@ public class GameTests : Play
         Assert.Equal(new[] { "", "" }, new[] { Core.order_for, Warrant.finalHair });
         Assert.False(Core.game_started);
         Assert.Equal(0, Search.counter_last_round);
+        Assert.Equal(new[] { 0, 0, 2 }, new[] { Core.timeSpent, Core.warrantOptionsUsed, Core.minTravelTime });
     }
 }

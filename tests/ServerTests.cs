@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -47,6 +48,7 @@ public class ServerTests : Play
     public void SendClueListsCountriesSendsAClueAndVotesOnIt()
     {
         StaticCommon.url_send_clue = Server + "/sandiego/clues/sendclue.php";
+        StaticCommon.url_send_clue_secondary = Down;
         var send = Load<SendClues>("send_clues");
         Engine.RunUntilIdle();
         var countries = GameObject.Find("dropdown_country").GetComponent<Dropdown>();
@@ -69,9 +71,38 @@ public class ServerTests : Play
         Engine.RunUntilIdle();
         Assert.Equal("Country: Italy\n\nThey drink espresso standing up.", send.ClueToVoteText.text);
         EventSystem.current.SetSelectedGameObject(send.YesButton.gameObject);
+        var url = typeof(SendClues).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance);
+        url.SetValue(send, Down);
+        send.VoteButton();
+        Engine.RunUntilIdle();
+        Assert.True(send.PanelDone.activeSelf);
+        Assert.Equal(Language.GetString("connection_failed"), send.ResultText.text);
+        Assert.False(PlayerPrefs.HasKey("userAssigned"));
+
+        url.SetValue(send, StaticCommon.url_send_clue);
+        send.DoneButton();
+        Engine.RunUntilIdle();
         send.VoteButton();
         Engine.RunUntilIdle();
         Assert.Equal(Language.GetString("send_clue_voted"), send.ResultText.text);
         Assert.StartsWith("agent-", PlayerPrefs.GetString("userAssigned"));
+    }
+
+    [Fact]
+    public void WithBothClueServersDownNothingIsSentAndNoClueIsOffered()
+    {
+        StaticCommon.url_send_clue = StaticCommon.url_send_clue_secondary = Down;
+        var send = Load<SendClues>("send_clues");
+        Engine.RunUntilIdle();
+        GameObject.Find("input_clue").GetComponent<InputField>().text = "It rains a lot.";
+        GameObject.Find("dropdown_language").GetComponent<Dropdown>().value = 1;
+        send.SendClue();
+        Engine.RunUntilIdle();
+        Assert.False(send.PanelDone.activeSelf);
+
+        send.SwitchMode();
+        Engine.RunUntilIdle();
+        Assert.Equal(Language.GetString("connection_failed"), send.ClueToVoteText.text);
+        Assert.False(send.YesButton.interactable);
     }
 }
