@@ -51,8 +51,8 @@ public class Connection : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Asks the server for a case of the current rounds in the current language, then sets the
-	/// deadline time_left hours after the start.
+	/// Asks the server for a case of the current rounds in the current language, then resets the
+	/// game values, which sets the deadline time_left hours after a new start.
 	/// </summary>
 	IEnumerator GetCase () {
 		txt_message.text = Language.GetString ("loading").ToUpper ();
@@ -77,7 +77,6 @@ public class Connection : MonoBehaviour {
 
 		Core.mision_retrieved = JsonUtility.FromJson<Core.mision> (www.text);
 		Core.RestartGameValues ();
-		Core.final_date = Core.start_date.AddHours (Core.time_left);
 		SceneManager.LoadScene ("fax");
 	}
 }

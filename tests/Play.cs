@@ -60,7 +60,6 @@ public abstract class Play
             PlayerPrefs.SetInt("tutorial_done", 1);
         Core.mision_retrieved = JsonUtility.FromJson<Core.mision>(GameServer.DefaultCase);
         Core.RestartGameValues();
-        Core.final_date = Core.start_date.AddHours(Core.time_left);
         Core.current_scenario = Core.mision_retrieved.scenarios[0].scenario;
         Core.minTravelTime = 2;
         Core.timeSpent = 0;
